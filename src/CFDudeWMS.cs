@@ -48,7 +48,6 @@ namespace EvleTro
 		{
 			try
 			{
-				this.Visible = true;
 				MyReg = new clsRegistration(415315,"LoliPop");
 				MyReg.TrialOver += new MyEventHandler(Event_TrialOver);
 				// When neither flag is set, none of the game setup below runs, and the form gets
@@ -76,6 +75,7 @@ namespace EvleTro
 					MyControlArray.Cols = 10;
 					MyControlArray.ButtonClicked+=new MyClickEventHandler(Event_ButtonClicked);
 					MyControlArray.RefreshMain +=new MyEventHandler(Event_RefreshMain);
+					this.Visible = true;
 					ClearButtons();
 					this.Refresh();
 					this.mainMenu1 = new System.Windows.Forms.MainMenu();

@@ -5,8 +5,6 @@ using System.IO;
 
 namespace EvleTro
 {
-	public delegate void MyEventHandler(object sender, EventArgs e);
-
 	/// <summary>
 	/// High-score table loaded from XML next to the executable. It is changed in memory and written
 	/// to disk only by WriteScore.

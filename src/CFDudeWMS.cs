@@ -32,12 +32,23 @@ namespace EvleTro
 
 		public static int Main(string[] args) 
 		{ 
-			System.Windows.Forms.Application.Run(new CFDudeWMS()); 
+			// The splash screen shows while the game form is built, and closes before the game runs.
+			frmSplash oSplash = new frmSplash();
+			oSplash.Show();
+			oSplash.Refresh();
+			CFDudeWMS oGame = new CFDudeWMS();
+			oSplash.Close();
+			// An expired trial leaves the form without a board, and the program ends.
+			if (oGame.MyReg.bRegistered || oGame.MyReg.bTrialActive)
+			{
+				System.Windows.Forms.Application.Run(oGame); 
+			}
 			return 0; 
 		} 
 
 		/// <summary>
-		/// Raised by the registration object when the trial ends. It closes the game window.
+		/// Raised by the registration object when the trial ends. That happens inside its
+		/// constructor, before this form subscribes, so Main does not run a form whose trial is over.
 		/// </summary>
 		void Event_TrialOver(object sender, System.EventArgs e)
 		{

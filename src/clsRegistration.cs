@@ -22,7 +22,10 @@ namespace EvleTro
 
 		protected virtual void OnTrialOver(System.EventArgs e)
 		{
-			TrialOver(this, e); // Invokes the delegates.
+			if (TrialOver != null)
+			{
+				TrialOver(this, e); // Invokes the delegates.
+			}
 		}
 		public void FireTrialOver() 
 		{

@@ -60,5 +60,24 @@ namespace EvleTro.Tests
 				Assert.Equal(iColumn[iRow - 2], oBoard[iRow * 10].Tag2);
 			}
 		}
+
+		[Fact]
+		public void GameIsOverWithoutMatchingNeighboursAndClearedOnlyWhenEmpty()
+		{
+			ButtonArray oBoard = NewBoard();
+			Assert.True(oBoard.IsGameOver());
+			Assert.False(oBoard.DidClearScreen());
+
+			oBoard[10].Tag2 = oBoard[9].Tag2;
+			Assert.True(oBoard.IsGameOver());
+			oBoard[11].Tag2 = oBoard[12].Tag2;
+			Assert.False(oBoard.IsGameOver());
+
+			foreach (GameImageButton oButton in oBoard)
+			{
+				oButton.Tag2 = 0;
+			}
+			Assert.True(oBoard.DidClearScreen());
+		}
 	}
 }

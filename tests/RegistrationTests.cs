@@ -14,10 +14,15 @@ namespace EvleTro.Tests
 	{
 		private const string TRIAL_KEY = @"1.0\llgsft\415315";
 		private const string ORDER_KEY = @"Software\EvleTro\415315";
-		private string sDialog;
-		private bool bGameShown;
+		public static string sDialog;
+		public static bool bGameShown;
 
 		public RegistrationTests()
+		{
+			ClearRegistry();
+		}
+
+		public static void ClearRegistry()
 		{
 			Registry.CurrentUser.DeleteSubKeyTree("Software", false);
 			Registry.CurrentUser.DeleteSubKeyTree("1.0", false);
@@ -28,7 +33,7 @@ namespace EvleTro.Tests
 		/// Runs a start while a timer reads the registration dialog and clicks its OK, with both
 		/// fields empty, and closes a game window that comes up.
 		/// </summary>
-		private void Start(MethodInvoker oStart)
+		public static void Start(MethodInvoker oStart)
 		{
 			sDialog = "";
 			bGameShown = false;

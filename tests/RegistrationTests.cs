@@ -43,18 +43,13 @@ namespace EvleTro.Tests
 			{
 				foreach (Form oForm in new ArrayList(Application.OpenForms))
 				{
-					Button oOK = null;
-					foreach (Control oControl in oForm.Controls)
-					{
-						sDialog += oControl.Text + "\n";
-						if (oControl is Button)
-						{
-							oOK = (Button) oControl;
-						}
-					}
 					if (oForm is frmRegistration)
 					{
-						oOK.PerformClick();
+						foreach (Control oControl in oForm.Controls)
+						{
+							sDialog += oControl.Text + "\n";
+						}
+						GameTests.Find<Button>(oForm).PerformClick();
 					}
 					if (oForm is CFDudeWMS)
 					{

@@ -191,6 +191,7 @@ namespace EvleTro
 		/// </summary>
 		protected override void OnGotFocus(System.EventArgs e)
 		{
+			base.OnGotFocus(e);
 			if (this.Parent.Width < this.Parent.Height)
 			{
 				InputPanel1.Enabled = true;
@@ -199,6 +200,7 @@ namespace EvleTro
 
 		protected override void OnLostFocus(System.EventArgs e)
 		{
+			base.OnLostFocus(e);
 			if (this.Parent.Width < this.Parent.Height)
 			{
 				InputPanel1.Enabled = false;

@@ -139,6 +139,9 @@ namespace EvleTro {
 			try {
 				int iCol = (iX - Left + 21) / 21;
 				int iRow = (iY - Top + 21) / 21;
+				if (iCol < 1 || iCol > Cols) {
+					throw new ArgumentOutOfRangeException("iX");
+				}
 				int iButtonIndex = (iRow * Cols) - Cols + iCol-1;
 				GameImageButton oClick = (GameImageButton) List[iButtonIndex];
 				if (oClick.Tag2 > 0) {

@@ -46,6 +46,11 @@ namespace EvleTro.Tests
 				iColumn[iRow] = oBoard[iRow * 10].Tag2;
 			}
 
+			// Taps in the margins left and right of the grid select nothing.
+			Tap(oBoard, 1, -1);
+			Tap(oBoard, 0, 10);
+			Assert.Equal(0, oBoard.SelectedCount());
+
 			Tap(oBoard, 7, 0);
 			Assert.Equal(0, iRemoved);
 			Assert.Equal(2, oBoard.SelectedCount());

@@ -57,8 +57,8 @@ namespace EvleTro
 				yItem.sortItem.SubItems[yItem.sortColumn].Text = yItem.sortItem.SubItems[yItem.sortColumn].Text.Replace(",","");
 			
 	
-				// The numeric test looks only at x's text. Both texts are then parsed as double.
-				if (Microsoft.VisualBasic.Information.IsNumeric(xItem.sortItem.SubItems[xItem.sortColumn].Text)) 
+				// Both texts are parsed as double only when both are numeric.
+				if (Microsoft.VisualBasic.Information.IsNumeric(xItem.sortItem.SubItems[xItem.sortColumn].Text) && Microsoft.VisualBasic.Information.IsNumeric(yItem.sortItem.SubItems[yItem.sortColumn].Text)) 
 				{
 					double d1 = Double.Parse(xItem.sortItem.SubItems[xItem.sortColumn].Text);
 					double d2 = Double.Parse(yItem.sortItem.SubItems[yItem.sortColumn].Text);

@@ -14,7 +14,13 @@ namespace EvleTro.Tests
 		{
 			Form oForm = new Form();
 			ClipBoardTextBox oBox = new ClipBoardTextBox();
+			Button oOther = new Button();
 			oForm.Controls.Add(oBox);
+			oForm.Controls.Add(oOther);
+			bool bGotFocus = false;
+			bool bLostFocus = false;
+			oBox.GotFocus += delegate { bGotFocus = true; };
+			oBox.LostFocus += delegate { bLostFocus = true; };
 			oForm.Show();
 			oForm.Activate();
 			oBox.Text = "LoliPop";
@@ -28,8 +34,10 @@ namespace EvleTro.Tests
 
 			oBox.PasteItem.PerformClick();
 			GameTests.Pump(delegate { return oBox.Text == "LoliPop"; });
+			oOther.Focus();
 			oForm.Close();
 			Assert.Equal("LoliPop", oBox.Text);
+			Assert.True(bGotFocus && bLostFocus);
 		}
 
 		private static string[] Sorted(ListView oList, int iColumn)
@@ -64,6 +72,10 @@ namespace EvleTro.Tests
 			oSize.ascending = false;
 			Assert.Equal(new string[] { "1,024 KB", "512 Bytes", "3 MB" }, Sorted(oList, 1));
 			Assert.Equal(new string[] { "apple", "fig", "pear" }, Sorted(oList, 0));
+
+			// A text that is no number is compared as text, and every text stays as it was.
+			oList.Items.Insert(0, new ListViewItem(new string[] { "kiwi", "n/a" }));
+			Assert.Equal(new string[] { "n/a", "1,024 KB", "512 Bytes", "3 MB" }, Sorted(oList, 1));
 		}
 
 		[Fact]

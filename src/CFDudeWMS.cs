@@ -265,11 +265,14 @@ namespace EvleTro
 		private void BigText(Graphics gxOff, Color color, string Text, int Size, int x, int y)
 		{
 			Font drawFont = new Font("Verdana", Size, FontStyle.Bold);
-			gxOff.DrawString(Text, drawFont, new SolidBrush(Color.Black), x-1, y-1);
-			gxOff.DrawString(Text, drawFont, new SolidBrush(Color.Black), x+1, y+1);
-			gxOff.DrawString(Text, drawFont, new SolidBrush(Color.Black), x-1, y+1);
-			gxOff.DrawString(Text, drawFont, new SolidBrush(Color.Black), x+1, y-1);
-			gxOff.DrawString(Text, drawFont, new SolidBrush(color), x, y);
+			gxOff.DrawString(Text, drawFont, Brushes.Black, x-1, y-1);
+			gxOff.DrawString(Text, drawFont, Brushes.Black, x+1, y+1);
+			gxOff.DrawString(Text, drawFont, Brushes.Black, x-1, y+1);
+			gxOff.DrawString(Text, drawFont, Brushes.Black, x+1, y-1);
+			SolidBrush oBrush = new SolidBrush(color);
+			gxOff.DrawString(Text, drawFont, oBrush, x, y);
+			oBrush.Dispose();
+			drawFont.Dispose();
 		}
 
 		/// <summary>
@@ -292,6 +295,7 @@ namespace EvleTro
 					m_bmpOffscreen = new Bitmap(ClientSize.Width,  ClientSize.Height);
 				}
 				Graphics gxOff = Graphics.FromImage(m_bmpOffscreen); 
+				SolidBrush oBackBrush = new SolidBrush(this.BackColor);
 				// The header is drawn into the kept bitmap only once. Later paints redraw only
 				// dirty buttons on top of it.
 				if (bHeaderDirty)
@@ -321,36 +325,41 @@ namespace EvleTro
 						Rectangle ghostRect = new Rectangle(button.Left, button.Top, button.Width, button.Height);
 						// The whole button cell is wiped first so the previous tile does not show
 						// through the keyed pixels.
-						gxOff.FillRectangle(new SolidBrush(this.BackColor),ghostRect);
+						gxOff.FillRectangle(oBackBrush,ghostRect);
 						gxOff.DrawImage(ButtonPic, drawRect, 0, 0, ButtonPic.Width, ButtonPic.Height, GraphicsUnit.Pixel, imageAttributes);
+						imageAttributes.Dispose();
 						if (button.Selected == true)
 						{
 							Rectangle highlight = new Rectangle(button.Left, button.Top, ButtonPic.Width+3, ButtonPic.Height+3);
-							gxOff.DrawRectangle(new Pen(Color.Green),highlight);
+							gxOff.DrawRectangle(Pens.Green,highlight);
 						}
 					}
 				}
 				// The score box is cleared and redrawn on every paint, because it is not tracked
 				// as dirty.
 				Rectangle sRect = new Rectangle(30,217,80,32);
-				gxOff.FillRectangle(new SolidBrush(BackColor),sRect);
+				gxOff.FillRectangle(oBackBrush,sRect);
 				Font drawFont = new Font("Verdana", 8, FontStyle.Bold);
-				gxOff.DrawString("Score", drawFont, new SolidBrush(Color.LightBlue), 30,217);
-				gxOff.DrawString(iTotal.ToString(),drawFont,new SolidBrush(Color.LightBlue),30,230);
+				gxOff.DrawString("Score", drawFont, Brushes.LightBlue, 30,217);
+				gxOff.DrawString(iTotal.ToString(),drawFont,Brushes.LightBlue,30,230);
+				drawFont.Dispose();
 				if (bGameOver)
 				{
 					BigText(gxOff, Color.Red, "GAME OVER",17,40,80);
 				}
 				e.Graphics.DrawImage( m_bmpOffscreen, 0, 0, ClientRectangle, GraphicsUnit.Pixel ); 
 				gxOff.Dispose(); 
+				oBackBrush.Dispose();
 			} 
 			bBusy = false;
 		}
 
 		private System.Drawing.Color BackgroundImageColor(System.Drawing.Image image)
 		{
-			Bitmap bImage = new Bitmap(image);
-			return bImage.GetPixel(0,0);
+			using (Bitmap bImage = new Bitmap(image))
+			{
+				return bImage.GetPixel(0,0);
+			}
 		}
 
 		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)

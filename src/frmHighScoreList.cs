@@ -34,11 +34,14 @@ namespace EvleTro {
 		/// </summary>
 		private void BigText(Graphics gxOff, Color color, String Text, int Size, int x, int y) {
 			Font f = new Font("Verdana", Size, FontStyle.Bold);
-			gxOff.DrawString(Text, f, new SolidBrush(Color.Black), x-1, y-1);
-			gxOff.DrawString(Text, f, new SolidBrush(Color.Black), x+1, y+1);
-			gxOff.DrawString(Text, f, new SolidBrush(Color.Black), x-1, y+1);
-			gxOff.DrawString(Text, f, new SolidBrush(Color.Black), x+1, y-1);
-			gxOff.DrawString(Text, f, new SolidBrush(color), x, y);
+			gxOff.DrawString(Text, f, Brushes.Black, x-1, y-1);
+			gxOff.DrawString(Text, f, Brushes.Black, x+1, y+1);
+			gxOff.DrawString(Text, f, Brushes.Black, x-1, y+1);
+			gxOff.DrawString(Text, f, Brushes.Black, x+1, y-1);
+			SolidBrush oBrush = new SolidBrush(color);
+			gxOff.DrawString(Text, f, oBrush, x, y);
+			oBrush.Dispose();
+			f.Dispose();
 		}
 		/// <summary>
 		/// Left empty because OnPaint covers the whole client area from an offscreen bitmap, which

@@ -214,15 +214,13 @@ namespace EvleTro
 		private void NewGame()
 		{
 			bGameOver = false;
+			// One Random for the whole board, as instances made within one tick share a seed.
+			Random  rnd = new Random();
 			foreach(GameImageButton  button in MyControlArray)
 			{
-				// new Random() is seeded from the tick count. The 1 or 2 ms sleep below lets the
-				// next button's instance get a different seed.
-				Random  rnd = new Random();
 				button.Selected = false;
 				// Next(1,5) excludes the upper bound, so tiles get image indices 1 to 4.
 				button.Tag2 = rnd.Next(1,5);
-				System.Threading.Thread.Sleep(int.Parse(rnd.Next(1,3).ToString()));	
 			}
 			iTotal = 0;
 			iSelected = 0;

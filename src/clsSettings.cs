@@ -52,11 +52,11 @@ namespace EvleTro {
 		}
 
 		public string GetItem(string sItem, string sDefault) { 
-			string iFilter;
-			iFilter = "Item='" + EscapeFilterValue(sItem) + "'";
-			DataRow[] bSchedRowArray = DTSettings.Tables[0].Select(iFilter);
-			if (bSchedRowArray.Length > 0) {
-				return bSchedRowArray[0]["Data"].ToString();
+			string sFilter;
+			sFilter = "Item='" + EscapeFilterValue(sItem) + "'";
+			DataRow[] dataRowArray = DTSettings.Tables[0].Select(sFilter);
+			if (dataRowArray.Length > 0) {
+				return dataRowArray[0]["Data"].ToString();
 			}
 			return sDefault;
 		}

@@ -39,11 +39,11 @@ namespace EvleTro {
 
 		public ButtonArray(Form host) {
 			HostForm = host;
-			Images[0] = (Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Blank");
-			Images[1] = (Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Red");
-			Images[2] = (Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Yellow");
-			Images[3] = (Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Green");
-			Images[4] = (Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Purple");
+			Images[0] = CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Blank");
+			Images[1] = CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Red");
+			Images[2] = CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Yellow");
+			Images[3] = CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Green");
+			Images[4] = CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "Purple");
 			string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
 		   	string sPopFile = sPath + @"\Pop.Wav";
 			sndPOP = new Sound(sPopFile);

@@ -53,8 +53,8 @@ namespace EvleTro
 		{
 			keybd_event( VK_CONTROL, 0, KEYEVENTF_SILENT, 0 );
 			keybd_event( bVk, 0, KEYEVENTF_SILENT, 0 );
-			keybd_event( bVk, 0, (uint)(KEYEVENTF_SILENT|KEYEVENTF_KEYUP), 0 );
-			keybd_event( VK_CONTROL, 0, (uint)(KEYEVENTF_SILENT|KEYEVENTF_KEYUP), 0 );
+			keybd_event( bVk, 0, KEYEVENTF_SILENT|KEYEVENTF_KEYUP, 0 );
+			keybd_event( VK_CONTROL, 0, KEYEVENTF_SILENT|KEYEVENTF_KEYUP, 0 );
 		}
 
 		ContextMenu fMenu = null;

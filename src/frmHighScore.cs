@@ -24,7 +24,7 @@ namespace EvleTro {
 			iScore = iPassScore;
 			mdStore = mdPass;
 			this.ForeColor = Color.Black;
-			MyBackImage = new System.Drawing.Bitmap((Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "EvleTroHeader"));
+			MyBackImage = new System.Drawing.Bitmap(CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "EvleTroHeader"));
 			// Background takes the colour at pixel (5,5) of the header image so the form matches
 			// it.
 			BackColor = MyBackImage.GetPixel(5,5);

@@ -18,7 +18,7 @@ namespace EvleTro {
 			this.ControlBox = true;
 			this.MinimizeBox = false;
 			this.ForeColor = Color.Black;
-			MyBackImage = new System.Drawing.Bitmap((Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "EvleTroHeader"));
+			MyBackImage = new System.Drawing.Bitmap(CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "EvleTroHeader"));
 			BackColor = MyBackImage.GetPixel(5,5);
 			cmdNewGame = new Button();
 			cmdNewGame.Location = new Point(30, 217);

@@ -16,7 +16,7 @@ namespace EvleTro {
             this.ControlBox = true;
             this.MinimizeBox = false;
             this.ForeColor = Color.Black;
-            MyBackImage = new System.Drawing.Bitmap((Image) CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "EvleTroHeader"));
+            MyBackImage = new System.Drawing.Bitmap(CFDudeResource.ReadBitmapResource(GetType().Assembly, "Pics", "EvleTroHeader"));
             BackColor = MyBackImage.GetPixel(5,5);
         }
 

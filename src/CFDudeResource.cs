@@ -26,8 +26,7 @@ namespace EvleTro
 			if ( oTypA != null )
 			{
 				// Verify that the oTypA is a bitmap.
-				Type typ = oTypA.GetType();
-				if ( typ == typeof(System.Drawing.Bitmap) )
+				if ( oTypA.GetType() == typeof(System.Drawing.Bitmap) )
 				{
 					// Create a bitmap from oTypA
 					bReturn = (Bitmap)oTypA;
@@ -52,8 +51,7 @@ namespace EvleTro
 			if ( oTypA != null )
 			{
 				// Verify that the oTypA is an icon.
-				Type typ = oTypA.GetType();
-				if ( typ == typeof(System.Drawing.Icon) )
+				if ( oTypA.GetType() == typeof(System.Drawing.Icon) )
 				{
 					// Create an icon from oTypA
 					iReturn = (System.Drawing.Icon)oTypA;
@@ -79,7 +77,6 @@ namespace EvleTro
 				byte[] oTypA = System.Convert.FromBase64String((string)rm.GetObject(StreamName));
 				if ( oTypA != null )
 				{
-					Type typ = oTypA.GetType();
 					bReturn = oTypA;
 				}
 				return bReturn;

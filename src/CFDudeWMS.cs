@@ -178,10 +178,9 @@ namespace EvleTro
 		{
 			if (iSelectedRemoved >0)
 			{
-				int iRemoved = iSelectedRemoved;
-				if (iRemoved > 1)
+				if (iSelectedRemoved > 1)
 				{
-					iTotal = iTotal + ((iRemoved * 20) * iRemoved);
+					iTotal = iTotal + ((iSelectedRemoved * 20) * iSelectedRemoved);
 				}
 			}
 			else

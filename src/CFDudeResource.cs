@@ -21,15 +21,15 @@ namespace EvleTro
 				new System.Resources.ResourceManager
 				(resourceName.Replace(".resources", String.Empty), assembly);
 			// Retrieve a bitmap.
-			System.Object oTypA = rm.GetObject(bitmapName);
+			System.Object oResource = rm.GetObject(bitmapName);
 			// Confirm that the bitmap was retrieved.
-			if ( oTypA != null )
+			if ( oResource != null )
 			{
-				// Verify that the oTypA is a bitmap.
-				if ( oTypA.GetType() == typeof(System.Drawing.Bitmap) )
+				// Verify that the oResource is a bitmap.
+				if ( oResource.GetType() == typeof(System.Drawing.Bitmap) )
 				{
-					// Create a bitmap from oTypA
-					bReturn = (Bitmap)oTypA;
+					// Create a bitmap from oResource
+					bReturn = (Bitmap)oResource;
 				}
 			}
 			return bReturn;
@@ -46,15 +46,15 @@ namespace EvleTro
 				new System.Resources.ResourceManager
 				(resourceName.Replace(".resources", String.Empty), assembly);
 			// Retrieve an icon.
-			System.Object oTypA = rm.GetObject(bitmapName);
+			System.Object oResource = rm.GetObject(bitmapName);
 			// Confirm that the icon was retrieved.
-			if ( oTypA != null )
+			if ( oResource != null )
 			{
-				// Verify that the oTypA is an icon.
-				if ( oTypA.GetType() == typeof(System.Drawing.Icon) )
+				// Verify that the oResource is an icon.
+				if ( oResource.GetType() == typeof(System.Drawing.Icon) )
 				{
-					// Create an icon from oTypA
-					iReturn = (System.Drawing.Icon)oTypA;
+					// Create an icon from oResource
+					iReturn = (System.Drawing.Icon)oResource;
 				}
 			}
 			return iReturn;
@@ -74,10 +74,10 @@ namespace EvleTro
 					new System.Resources.ResourceManager
 					(resourceName.Replace(".resources", String.Empty), assembly);
 				// Retrieve the Base64 encoded stream.
-				byte[] oTypA = System.Convert.FromBase64String((string)rm.GetObject(StreamName));
-				if ( oTypA != null )
+				byte[] oResource = System.Convert.FromBase64String((string)rm.GetObject(StreamName));
+				if ( oResource != null )
 				{
-					bReturn = oTypA;
+					bReturn = oResource;
 				}
 				return bReturn;
 			}

@@ -21,7 +21,7 @@ namespace EvleTro
 		private Microsoft.WindowsCE.Forms.InputPanel InputPanel1;
 
 		/// <summary>
-		/// Doc: Synthesizes a keystroke. The system can use such a synthesized keystroke to generate a WM_KEYUP or WM_KEYDOWN message. 
+		/// Synthesizes a keystroke. The system can use such a synthesized keystroke to generate a WM_KEYUP or WM_KEYDOWN message. 
 		/// 	 Specifies a key code which identifies one of the 256 possible virtual keys. 
 		/// </summary>
 		/// <param name="bVk">

@@ -188,8 +188,8 @@ namespace EvleTro {
 				// left, and Cols passes close runs of empty columns. The last bottom cell is
 				// skipped because it has no right neighbour.
 				for (int iHMoveAttempts = 0; iHMoveAttempts<Cols; iHMoveAttempts++) {
-					for (int iRightMostIndex = List.Count - Cols; iRightMostIndex < List.Count-1; iRightMostIndex++) {
-						GameImageButton oButton = (GameImageButton) List[iRightMostIndex];
+					for (int iBottomIndex = List.Count - Cols; iBottomIndex < List.Count-1; iBottomIndex++) {
+						GameImageButton oButton = (GameImageButton) List[iBottomIndex];
 						if (oButton.Tag2 == 0 && oButton.Tag<List.Count) {
 							MoveFromRight(oButton.Tag);
 						}

@@ -151,13 +151,13 @@ namespace EvleTro
 				System.Threading.Thread.Sleep(1000);
 				if (mdStore.IsItHighScore(iTotal))
 				{
-					Form m_frm = new frmHighScore(mdStore,iTotal);
-					m_frm.Show();
+					Form oForm = new frmHighScore(mdStore,iTotal);
+					oForm.Show();
 				}
 				else
 				{
-					Form m_frm = new frmHighScoreList(mdStore,0);
-					m_frm.Show();
+					Form oForm = new frmHighScoreList(mdStore,0);
+					oForm.Show();
 				}
 			}
 		}
@@ -250,8 +250,8 @@ namespace EvleTro
 
 		private void mnuHigh_Click(object sender, System.EventArgs e)
 		{
-			Form m_frm = new frmHighScoreList(mdStore,0);
-			m_frm.Show();
+			Form oForm = new frmHighScoreList(mdStore,0);
+			oForm.Show();
 		}
 
 
